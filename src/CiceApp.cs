@@ -73,11 +73,11 @@ namespace SyvoRix
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Both branches end in ReleaseNativeResources; the true branch, reached from
             // Dispose(), goes through DisposeManagedResources.
-            if (A_0)
+            if (disposing)
                 this.DisposeManagedResources();
             else
             {
