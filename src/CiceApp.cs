@@ -90,7 +90,7 @@ namespace SyvoRix
             this.Dispose(true);
             // Runs after the native resources are released, so no finalizer is left scheduled for
             // this object.
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
 
         private void DisposeManagedResources()
